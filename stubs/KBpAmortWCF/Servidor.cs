@@ -21,13 +21,8 @@ namespace KBpAmortWCF
             ServiceHost host = new ServiceHost(typeof(Servicio));
             host.AddServiceEndpoint(typeof(IKBpAmortWCF), new NetTcpBinding(SecurityMode.None), regular);
             host.AddServiceEndpoint(typeof(IKBpAmortWCF), new CustomBinding(new TextMessageEncodingBindingElement(), new TcpTransportBindingElement()), soap);
-            ServiceDebugBehavior debug = host.Description.Behaviors.Find<ServiceDebugBehavior>();
-            if (debug == null)
-            {
-                debug = new ServiceDebugBehavior();
-                host.Description.Behaviors.Add(debug);
-            }
-            debug.IncludeExceptionDetailInFaults = true;
+            // ServiceHost carries a ServiceDebugBehavior from the start, under Mono as under .NET.
+            host.Description.Behaviors.Find<ServiceDebugBehavior>().IncludeExceptionDetailInFaults = true;
             host.Open();
             return host;
         }
