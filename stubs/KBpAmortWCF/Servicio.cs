@@ -83,6 +83,11 @@ namespace KBpAmortWCF
             return string.Join("\n", filas.Select(f => string.Join("\t", f)));
         }
 
+        static object Ruta(object codPrograma)
+        {
+            return Valor("SELECT RUTA FROM PROGRAMAS WHERE COD_PROGRAMA = ?", codPrograma);
+        }
+
         static string Tabla(string nombre)
         {
             return "\"" + nombre.Replace("\"", "\"\"") + "\"";
@@ -109,8 +114,7 @@ namespace KBpAmortWCF
                     return 1;
                 }
                 object[] u = usuario[0];
-                object ruta = Valor("SELECT RUTA FROM PROGRAMAS WHERE COD_PROGRAMA = ?", pDataIN[4]);
-                pDataOUT = new object[] { ruta, u[0], u[1], u[2], u[3], pDataIN[2], u[4], u[5], u[6], pDataIN[3], pDataIN[4], u[7], u[8], u[9] };
+                                pDataOUT = new object[] { Ruta(pDataIN[4]), u[0], u[1], u[2], u[3], pDataIN[2], u[4], u[5], u[6], pDataIN[3], pDataIN[4], u[7], u[8], u[9] };
                 pStError = "";
                 return 0;
             }
@@ -175,7 +179,7 @@ namespace KBpAmortWCF
         {
             lock (conexion)
             {
-                pDataOUT = pArrPrograma.Select(c => Valor("SELECT RUTA FROM PROGRAMAS WHERE COD_PROGRAMA = ?", c)).ToArray();
+                pDataOUT = pArrPrograma.Select(Ruta).ToArray();
             }
         }
 
