@@ -55,8 +55,10 @@ namespace KBpAmortBD
             g_valueA = valueA;
             g_valueB = valueB;
  
-            // Each call creates a new channel. The earlier one is not closed here.
-            this.com = new ServiceWrapper<IKBpAmortWCF>(valueA, valueB).Channel;
+            // Each call creates a new channel; once it is there, the earlier one is released.
+            IKBpAmortWCF nuevo = new ServiceWrapper<IKBpAmortWCF>(valueA, valueB).Channel;
+            Dispose();
+            this.com = nuevo;
         }
         #endregion
 

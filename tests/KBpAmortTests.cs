@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using KBpAmortBD;
@@ -202,9 +203,12 @@ namespace KBpAmortBD.Tests
             Assert.Equal(0, k.EjecutarSQL(new object[] { "INSERT INTO USUARIOS (COD_USUARIO, CLAVE) VALUES ('OTRO', 'otra')" }, out salida, out error));
             KBpAmort otro = Conectar(usuario: "OTRO", clave: "otra");
             Assert.Equal(0, k.EjecutarSQL(new object[] { "UPDATE USUARIOS SET CLAVE = 'nueva' WHERE COD_USUARIO = 'OTRO'" }, out salida, out error));
+            IClientChannel perdido = (IClientChannel)typeof(KBpAmort).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(k);
             Reiniciar();
             Assert.Equal(0, k.EjecutarSQL(new object[] { "UPDATE PROGRAMAS SET RUTA = RUTA" }, out salida, out error));
             Assert.Equal(new object[] { 2 }, (object[])salida);
+            // The reconnect releases the lost channel.
+            Assert.Equal(CommunicationState.Closed, perdido.State);
             // The replayed login of OTRO is refused: its password changed meanwhile.
             Assert.Equal("Usuario o clave incorrectos", Assert.Throws<COMException>(() => otro.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error)).Message);
             // AS_Execute never retries.
