@@ -114,7 +114,7 @@ namespace KBpAmortWCF
                     return 1;
                 }
                 object[] u = usuario[0];
-                                pDataOUT = new object[] { Ruta(pDataIN[4]), u[0], u[1], u[2], u[3], pDataIN[2], u[4], u[5], u[6], pDataIN[3], pDataIN[4], u[7], u[8], u[9] };
+                pDataOUT = new object[] { Ruta(pDataIN[4]), u[0], u[1], u[2], u[3], pDataIN[2], u[4], u[5], u[6], pDataIN[3], pDataIN[4], u[7], u[8], u[9] };
                 pStError = "";
                 return 0;
             }
