@@ -23,7 +23,7 @@ namespace KBpAmortBD
         /// Used as the error text when a connection failure or timeout is not retried, telling the
         /// user to log in again.
         /// </summary>
-        string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        string MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         string g_valueA;
         string g_valueB;
 

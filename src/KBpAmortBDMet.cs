@@ -58,11 +58,11 @@ namespace KBpAmortBD
             // COMException.
             object[] _data; if (!(Data is DBNull)) _data = (Object[])Data; else { _data = new Object[1]; _data[0] = ""; }
             // Only CommunicationException triggers a reconnect and retry here. A timeout reports
-            // the exception type followed by the inactivity text in Message.
+            // the exception type followed by the inactivity text in MensajeInactividad.
             try { return com.AS_DataRequest(ProviderName, _data); }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
             catch (System.ServiceModel.CommunicationException e) { InicializaServer(); return com.AS_DataRequest(ProviderName, _data); }
-            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + Message); }
+            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + MensajeInactividad); }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + e.Message); }
         }
 
@@ -76,7 +76,7 @@ namespace KBpAmortBD
             try { return com.AS_GetProviderNames(); }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
             catch (System.ServiceModel.CommunicationException e) { InicializaServer(); return com.AS_GetProviderNames(); }
-            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + Message); }
+            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + MensajeInactividad); }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + e.Message); }
         }
 
@@ -89,7 +89,7 @@ namespace KBpAmortBD
             try { return com.AS_GetParams(ProviderName, ref OwnerData); }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
             catch (System.ServiceModel.CommunicationException e) { InicializaServer(); return com.AS_GetParams(ProviderName, ref OwnerData); }
-            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + Message); }
+            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + MensajeInactividad); }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + e.Message); }
         }
 
@@ -102,7 +102,7 @@ namespace KBpAmortBD
             try { return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData); }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
             catch (System.ServiceModel.CommunicationException e) { InicializaServer(); return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData); }
-            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + Message); }
+            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + MensajeInactividad); }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + e.Message); }
         }
 
@@ -115,7 +115,7 @@ namespace KBpAmortBD
             try { com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData); }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
             catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.Message); }
-            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + Message); }
+            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + MensajeInactividad); }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + e.Message); }
         }
 
@@ -171,10 +171,10 @@ namespace KBpAmortBD
             {
                 throw new COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + Message); }
+            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + MensajeInactividad); }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + Message);
+                throw new COMException(e.GetType().FullName + MensajeInactividad);
             }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + e.Message); }
         }
@@ -192,10 +192,10 @@ namespace KBpAmortBD
             {
                 throw new COMException(e.Message);
             }
-            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + Message); }
+            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
             catch (System.TimeoutException e)
             {
-                throw new COMException(e.GetType().FullName + "  "  + Message);
+                throw new COMException(e.GetType().FullName + "  "  + MensajeInactividad);
             }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + "  " + e.Message); }
         }
@@ -208,8 +208,8 @@ namespace KBpAmortBD
                  com.ActualizarSalidas(pStCodProg);
             }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
-            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + Message); }
-            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + "  " + Message); }
+            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
+            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + "  " + e.Message); }
         }
 
@@ -225,8 +225,8 @@ namespace KBpAmortBD
                 pDataOUT = bf_data_out;
             }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
-            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + Message); }
-            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + "  " + Message); }
+            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
+            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + "  " + e.Message); }
         }
 
@@ -242,8 +242,8 @@ namespace KBpAmortBD
                 return result;
             }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
-            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + Message); }
-            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + "  " + Message); }
+            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
+            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + "  " + e.Message); }
         }
 
@@ -261,8 +261,8 @@ namespace KBpAmortBD
                  com.AsignaEmpresa(_data_in);
             }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
-            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + Message); }
-            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + "  " + Message); }
+            catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
+            catch (System.TimeoutException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
             catch (System.Exception e) { throw new COMException(e.GetType().FullName + "  " + e.Message); }
         }
 
