@@ -24,8 +24,8 @@ namespace KBpAmortBD
         /// user to log in again.
         /// </summary>
         string MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
-        string g_valueA;
-        string g_valueB;
+        string g_alias;
+        string g_tipo;
 
         public KBpAmort()
         {
@@ -38,7 +38,7 @@ namespace KBpAmortBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_alias, g_tipo);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
@@ -52,8 +52,8 @@ namespace KBpAmortBD
         /// <param name="valueB">0 - Conexión regular 1 - Conexión soap</param>
         public void Set_Appserver(string valueA, string valueB)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_alias = valueA;
+            g_tipo = valueB;
  
             // Each call creates a new channel; once it is there, the earlier one is released.
             IKBpAmortWCF nuevo = new ServiceWrapper<IKBpAmortWCF>(valueA, valueB).Channel;
