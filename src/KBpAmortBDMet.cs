@@ -40,7 +40,7 @@ namespace KBpAmortBD
             if (Params is DBNull) Params = "";
             // An array is passed through as it is; any other value becomes a one-element array.
             // Example: Params = 5 gives {5}, and DBNull gives {""}.
-            object[] _Params; if (Params is object[] && !(Params is DBNull)) _Params = (Object[])Params; else { _Params = new Object[1]; _Params[0] = Params; }
+            object[] _Params; if (Params is object[]) _Params = (Object[])Params; else { _Params = new Object[1]; _Params[0] = Params; }
             // Params is reset to "" after the call, so the caller never gets back the wrapped
             // array or whatever the service wrote into _Params.
             try { object v = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _Params, ref OwnerData); Params = ""; return v; }
@@ -237,8 +237,7 @@ namespace KBpAmortBD
                 // catch.
                 object[] _data_in = (Object[])pDataIN;
 
-                int result = com.GenerarRMT(_data_in);
-                return result;
+                return com.GenerarRMT(_data_in);
             }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
             catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
