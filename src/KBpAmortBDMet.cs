@@ -203,8 +203,8 @@ namespace KBpAmortBD
         {
             try
             {
-                 // There is no reconnect. Every transport failure is raised as a COMException.
-                 com.ActualizarSalidas(pStCodProg);
+                // There is no reconnect. Every transport failure is raised as a COMException.
+                com.ActualizarSalidas(pStCodProg);
             }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
             catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
@@ -256,7 +256,7 @@ namespace KBpAmortBD
                 // The company selection is not replayed by InicializaServer. No method of this
                 // class reconnects after this call fails.
                 object[] _data_in = (Object[])pDataIN;
-                 com.AsignaEmpresa(_data_in);
+                com.AsignaEmpresa(_data_in);
             }
             catch (System.ServiceModel.FaultException e) { throw new COMException(e.Message); }
             catch (System.ServiceModel.CommunicationException e) { throw new COMException(e.GetType().FullName + "  " + MensajeInactividad); }
